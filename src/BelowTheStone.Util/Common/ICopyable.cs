@@ -1,0 +1,4 @@
+public interface ICopyable
+{
+    public ICopyable Copy();
+}

@@ -1,0 +1,4 @@
+public interface ICopyable<T> : ICopyable
+{
+	new T MakeCopy() { return (T)Copy(); }
+}
