@@ -4,6 +4,10 @@ namespace BelowTheStone.Util
     using System.Collections.Generic;
     using UnityEngine;
 
+    public interface IPickableItem
+    {
+    }
+
     public interface IPickableItem<T> : IPickableItem
     {
         T Pick();

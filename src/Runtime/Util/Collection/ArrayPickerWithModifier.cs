@@ -67,7 +67,7 @@ namespace BelowTheStone.Util
 
             for (var i = 0; i < weights.Count; i++)
             {
-                float weight = weights[i];
+                float weight = normalizedWeights[i];
                 if (sampleValue < weight)
                 {
                     return data[i];

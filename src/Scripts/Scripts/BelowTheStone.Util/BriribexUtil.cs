@@ -86,11 +86,11 @@ public static class BriribexUtil {
         int index = 0;
         foreach (System.Text.RegularExpressions.Match match in matches) {
             // Remove first 5 characters, --- + \r + \n 
-            // Remove last 4 characters, \r + \n + ---
+            // Remove last 5 characters, \r + \n + ---
             formattedStrings[index] =
                 match.Value.Substring(
                 5, // 3 - + \r + \n 
-                match.Value.Length - 4 - 5); // - (\r + \n + ---) - what the first one leaves
+                match.Value.Length - 5 - 5); // - (\r + \n + ---) - what the first one leaves
 
             index++;
         }

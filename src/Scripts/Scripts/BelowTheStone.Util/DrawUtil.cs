@@ -76,32 +76,33 @@ public static class DrawUtil {
         where T : IEquatable<T> {
         if (gridGetter(startPos).Equals(oldValue)) {
             yield return startPos;
-            FloodFill(startPos + Vector2Int.up, newValue, oldValue, gridGetter);
-            FloodFill(startPos + Vector2Int.down, newValue, oldValue, gridGetter);
-            FloodFill(startPos + Vector2Int.left, newValue, oldValue, gridGetter);
-            FloodFill(startPos + Vector2Int.right, newValue, oldValue, gridGetter);
+            foreach (var pos in FloodFill(startPos + Vector2Int.up, newValue, oldValue, gridGetter)) yield return pos;
+            foreach (var pos in FloodFill(startPos + Vector2Int.down, newValue, oldValue, gridGetter)) yield return pos;
+            foreach (var pos in FloodFill(startPos + Vector2Int.left, newValue, oldValue, gridGetter)) yield return pos;
+            foreach (var pos in FloodFill(startPos + Vector2Int.right, newValue, oldValue, gridGetter)) yield return pos;
         }
     }
 
     public static IEnumerable<Vector2Int> FloodFill<T>(Grid2D<T> grid, Vector2Int startPos, T newValue, T oldValue)
         where T : IEquatable<T> {
         if (grid[startPos].Equals(oldValue)) {
+            grid[startPos] = newValue;
             yield return startPos;
             Vector2Int up = startPos + Vector2Int.up;
             if (grid.IsInGrid(up)) {
-                FloodFill(grid, up, newValue, oldValue);
+                foreach (var pos in FloodFill(grid, up, newValue, oldValue)) yield return pos;
             }
             Vector2Int down = startPos + Vector2Int.down;
             if (grid.IsInGrid(down)) {
-                FloodFill(grid, down, newValue, oldValue);
+                foreach (var pos in FloodFill(grid, down, newValue, oldValue)) yield return pos;
             }
             Vector2Int left = startPos + Vector2Int.left;
             if (grid.IsInGrid(left)) {
-                FloodFill(grid, left, newValue, oldValue);
+                foreach (var pos in FloodFill(grid, left, newValue, oldValue)) yield return pos;
             }
             Vector2Int right = startPos + Vector2Int.right;
             if (grid.IsInGrid(right)) {
-                FloodFill(grid, right, newValue, oldValue);
+                foreach (var pos in FloodFill(grid, right, newValue, oldValue)) yield return pos;
             }
         }
     }
