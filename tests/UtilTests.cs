@@ -107,7 +107,7 @@ public class UtilTests
     public void GridDrawing()
     {
         var start = new Vector2Int(5, 5);
-        foreach (Vector2Int step in new[] { new Vector2Int(3, 1), new(-3, 1), new(1, 3), new(1, -3), new(-3, -3), new(0, -3) })
+        foreach (Vector2Int step in new[] { new Vector2Int(3, 1), new(-3, 0), new(1, 3), new(1, -3), new(-3, -3), new(0, -3), new(3, 3), new(-3, 2) })
         {
             Vector2Int end = start + step;
             List<Vector2Int> line = DrawUtil.DrawLine(start, end).ToList();

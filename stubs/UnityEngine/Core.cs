@@ -180,7 +180,6 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Alpha0 = 48,
         Alpha1 = 49,
         Alpha2 = 50,

@@ -101,12 +101,7 @@ namespace UnityEngine
             T found = GetComponent<T>();
             foreach (Transform child in transform)
             {
-                if (found != null)
-                {
-                    break;
-                }
-
-                found = child.GetComponentInChildren<T>(includeInactive);
+                found = found != null ? found : child.GetComponentInChildren<T>(includeInactive);
             }
 
             return found;
