@@ -116,11 +116,14 @@ namespace UnityEngine
         {
             foreach (GameObject obj in GameObject.scene.ToArray())
             {
-                bool inMask = !filter.useLayerMask || (filter.layerMask & (1 << obj.layer)) != 0;
+                if (!obj.activeSelf || (filter.useLayerMask && (filter.layerMask & (1 << obj.layer)) == 0))
+                {
+                    continue;
+                }
+
                 foreach (Component component in obj.components)
                 {
-                    if (obj.activeSelf && inMask && component is BoxCollider2D box &&
-                        (filter.useTriggers || !box.isTrigger))
+                    if (component is BoxCollider2D box && (filter.useTriggers || !box.isTrigger))
                     {
                         yield return box;
                     }

@@ -101,7 +101,12 @@ namespace UnityEngine
             T found = GetComponent<T>();
             foreach (Transform child in transform)
             {
-                found = found != null ? found : child.GetComponentInChildren<T>(includeInactive);
+                if (found != null)
+                {
+                    return found;
+                }
+
+                found = child.GetComponentInChildren<T>(includeInactive);
             }
 
             return found;
