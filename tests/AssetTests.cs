@@ -58,6 +58,9 @@ public class AssetTests
         texture.DrawLine(new Vector2Int(0, 0), new Vector2Int(4, 0), red);
         Assert.Equal(new[] { darkRed, red, red, red, darkRed, blank }, Enumerable.Range(0, 6).Select(x => texture.GetPixel(x, 0)));
 
+        texture.DrawLine(new Vector2Int(0, 5), new Vector2Int(4, 7), red);
+        Assert.Equal(new[] { red, red, red, blank, blank }, new[] { (1, 5), (2, 6), (3, 6), (2, 5), (4, 6) }.Select(p => texture.GetPixel(p.Item1, p.Item2)));
+
         texture.DrawLine2(new Unity.Mathematics.int2(0, 1), new Unity.Mathematics.int2(3, 4), red);
         texture.DrawLine2(new Vector2Int(7, 7), new Vector2Int(7, 5), red);
         Assert.All(new[] { (0, 1), (1, 2), (2, 3), (3, 4), (7, 7), (7, 6), (7, 5) }, p => Assert.Equal(red, texture.GetPixel(p.Item1, p.Item2)));

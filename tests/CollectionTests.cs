@@ -58,6 +58,7 @@ public class CollectionTests
         var picker = new SimpleArrayPicker<string>(items);
         Assert.Equal("rock", picker.PickItem(0.7f).item);
         Assert.Equal("gold", picker.PickItem(0.8f).item);
+        Assert.Equal("gold", picker.PickItem(1f).item);
         for (var i = 0; i < 1000; i++)
         {
             Assert.NotEqual("void", picker.Pick());
@@ -91,6 +92,7 @@ public class CollectionTests
 
         Assert.Equal("rock", picker.Sample(0.25f));
         Assert.Contains(picker.Sample(0.75f), new[] { "iron", "gold" });
+        Assert.Contains(picker.Sample(1f), new[] { "iron", "gold" });
         Assert.Contains(picker.Pick(), new[] { "rock", "iron", "gold" });
     }
 
@@ -107,6 +109,8 @@ public class CollectionTests
         };
 
         Assert.Equal("iron", WeightedPicker.Sample(data, weights, 0.5f));
+        Assert.Equal("gold", WeightedPicker.Sample(data, weights, 1f));
+        Assert.Equal("gold", WeightedPicker.SampleWithModifier(data, weights, modifiers, WeightedPicker.ModifierFunc, 1f));
         Assert.Equal("iron", WeightedPicker.SampleWithModifier(data, weights, modifiers, WeightedPicker.ModifierFunc, 0.2f));
         Assert.Equal("gold", WeightedPicker.SampleWithModifier(data, weights, modifiers, WeightedPicker.ModifierFunc, 0.9f));
     }

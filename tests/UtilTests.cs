@@ -149,6 +149,7 @@ public class UtilTests
         var ground = new Grid2D<int>(4, 3);
         ground[2, 0] = ground[2, 1] = ground[2, 2] = 1;
         Func<Vector2Int, int> getter = cell => ground.IsInGrid(cell) ? ground[cell] : -1;
+        Assert.Equal(3, DrawUtil.FloodFill(new Vector2Int(3, 2), 2, 0, getter).Count());
         var received = new List<Vector2Int>();
         foreach (Vector2Int cell in DrawUtil.FloodFill(new Vector2Int(3, 2), 2, 0, getter))
         {
@@ -203,6 +204,12 @@ public class UtilTests
         }
 
         Assert.Equal(3, goneOff);
+
+        // An auto-started timer counts from its first Update, not from the start of the game
+        var started = new InlineTimer(1f, autoStart: true);
+        Assert.False(started.Update());
+        Time.time += 1f;
+        Assert.True(started.Update());
     }
 
     [Fact]

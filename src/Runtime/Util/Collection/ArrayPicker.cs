@@ -19,6 +19,7 @@ namespace BelowTheStone.Util
         [SerializeField]
         private List<PickableItem> items;
 
+        [SerializeField]
         private float weightSum;
 
         private System.Random rand;
@@ -54,7 +55,9 @@ namespace BelowTheStone.Util
                 sampleValue -= weightItem.weight;
             }
 
-            throw new Exception("Failed To Pick A Value");
+            // A sample at the top of the range (or float rounding) leaves the last weighted item
+            int last = items.FindLastIndex(weightItem => weightItem.weight > 0);
+            return last >= 0 ? items[last].item.Pick() : throw new Exception("Failed To Pick A Value");
         }
 
         public T Pick()
@@ -70,7 +73,9 @@ namespace BelowTheStone.Util
                 sampleValue -= weightItem.weight;
             }
 
-            throw new Exception("Failed To Pick A Value");
+            // A sample at the top of the range (or float rounding) leaves the last weighted item
+            int last = items.FindLastIndex(weightItem => weightItem.weight > 0);
+            return last >= 0 ? items[last].item.Pick() : throw new Exception("Failed To Pick A Value");
         }
 
         [Serializable]

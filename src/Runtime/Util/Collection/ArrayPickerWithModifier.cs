@@ -43,6 +43,15 @@ namespace BelowTheStone.Util
                 sampleValue -= weight;
             }
 
+            // A sample at the top of the range (or float rounding) leaves the last weighted item
+            for (var i = weights.Count - 1; i >= 0; i--)
+            {
+                if (weights[i] > 0)
+                {
+                    return data[i];
+                }
+            }
+
             throw new Exception("Failed To Pick A Value");
         }
 
@@ -74,6 +83,15 @@ namespace BelowTheStone.Util
                 }
 
                 sampleValue -= weight;
+            }
+
+            // A sample at the top of the range (or float rounding) leaves the last weighted item
+            for (var i = weights.Count - 1; i >= 0; i--)
+            {
+                if (normalizedWeights[i] > 0)
+                {
+                    return data[i];
+                }
             }
 
             throw new Exception("Failed To Pick A Value");

@@ -16,6 +16,7 @@ namespace BelowTheStone
         [SerializeField]
         private int height;
 
+        [SerializeField]
         private int count;
 
         public int Width => width;

@@ -85,7 +85,8 @@ namespace BelowTheStone.Util
                 sampleValue -= weightItem.weight;
             }
 
-            throw new Exception();
+            // A sample at the top of the range (or float rounding) leaves the last weighted item
+            return items.FindLast(weightItem => weightItem.weight > 0) ?? throw new Exception();
         }
         
         public PickableItem<T> PickItem(float sampleValue)
@@ -101,7 +102,8 @@ namespace BelowTheStone.Util
                 sampleValue -= weightItem.weight;
             }
 
-            throw new Exception();
+            // A sample at the top of the range (or float rounding) leaves the last weighted item
+            return items.FindLast(weightItem => weightItem.weight > 0) ?? throw new Exception();
         }
 
         public PickableItem<T> PickItem(Random rand)
@@ -117,7 +119,8 @@ namespace BelowTheStone.Util
                 sampleValue -= weightItem.weight;
             }
 
-            throw new Exception();
+            // A sample at the top of the range (or float rounding) leaves the last weighted item
+            return items.FindLast(weightItem => weightItem.weight > 0) ?? throw new Exception();
         }
 
         public void RefreshWeights()

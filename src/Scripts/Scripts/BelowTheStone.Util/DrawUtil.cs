@@ -72,14 +72,16 @@ public static class DrawUtil {
         }
     }
 
-    public static IEnumerable<Vector2Int> FloodFill<T>(Vector2Int startPos, T newValue, T oldValue, Func<Vector2Int, T> gridGetter)
+    public static IEnumerable<Vector2Int> FloodFill<T>(Vector2Int startPos, T newValue, T oldValue, Func<Vector2Int, T> gridGetter, HashSet<Vector2Int> visited = null)
         where T : IEquatable<T> {
-        if (gridGetter(startPos).Equals(oldValue)) {
+        // The getter cannot mark a cell filled, so the cells already taken are kept in visited
+        visited ??= new HashSet<Vector2Int>();
+        if (visited.Add(startPos) && gridGetter(startPos).Equals(oldValue)) {
             yield return startPos;
-            foreach (var pos in FloodFill(startPos + Vector2Int.up, newValue, oldValue, gridGetter)) yield return pos;
-            foreach (var pos in FloodFill(startPos + Vector2Int.down, newValue, oldValue, gridGetter)) yield return pos;
-            foreach (var pos in FloodFill(startPos + Vector2Int.left, newValue, oldValue, gridGetter)) yield return pos;
-            foreach (var pos in FloodFill(startPos + Vector2Int.right, newValue, oldValue, gridGetter)) yield return pos;
+            foreach (var pos in FloodFill(startPos + Vector2Int.up, newValue, oldValue, gridGetter, visited)) yield return pos;
+            foreach (var pos in FloodFill(startPos + Vector2Int.down, newValue, oldValue, gridGetter, visited)) yield return pos;
+            foreach (var pos in FloodFill(startPos + Vector2Int.left, newValue, oldValue, gridGetter, visited)) yield return pos;
+            foreach (var pos in FloodFill(startPos + Vector2Int.right, newValue, oldValue, gridGetter, visited)) yield return pos;
         }
     }
 

@@ -10,7 +10,8 @@ public class InlineTimer {
     private bool hasWentOff;
     private bool repeat;
 
-    private float timeOfLastTick;
+    // NaN until the first Start or Update: an auto-started timer counts from its first Update
+    private float timeOfLastTick = float.NaN;
 
     public InlineTimer() {
 
@@ -82,7 +83,7 @@ public class InlineTimer {
         hasWentOff = false;
 
         float curTime = Time.time;
-        float deltaTime = curTime - timeOfLastTick;
+        float deltaTime = float.IsNaN(timeOfLastTick) ? 0 : curTime - timeOfLastTick;
         timeOfLastTick = curTime;
 
         if (running) {

@@ -18,7 +18,7 @@ public static class TextureDraw
 			delta.y = -delta.y;
 			d.y = -d.y;
 		}
-		int g = delta.x >= delta.y ? -delta.y : delta.x >> 1;
+		int g = delta.x >= delta.y ? delta.y - (delta.x >> 1) : delta.x - (delta.y >> 1);
 		float dist = (end - start).magnitude;
 		bool first = true;
 		Color.RGBToHSV(color, out float h, out float s, out float v);
