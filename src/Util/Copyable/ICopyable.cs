@@ -1,4 +1,4 @@
 public interface ICopyable<T> : ICopyable
 {
-	new T MakeCopy() { return (T)Copy(); }
+	T MakeCopy() { return (T)Copy(); }
 }

@@ -87,10 +87,8 @@ namespace BelowTheStone.Util
 
             public PickableItem(IPickableItem<T> item, float weight)
             {
-                IPickableItem<T> _item = item;
-                float _weight = weight;
-                this.item = _item;
-                this.weight = _weight;
+                this.item = item;
+                this.weight = weight;
             }
         }
 

@@ -12,19 +12,14 @@ namespace BelowTheStone.Util
 
         public PickableItem(T item, float weight)
         {
-            T _item = item;
-            float _weight = weight;
-
-            this.item = _item;
-            this.weight = _weight;
+            this.item = item;
+            this.weight = weight;
         }
 
         public PickableItem()
         {
-            var _weight = 1.0f;
-
             this.item = default;
-            this.weight = _weight;
+            this.weight = 1.0f;
         }
     }
 }

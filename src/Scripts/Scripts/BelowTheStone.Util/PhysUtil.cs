@@ -157,9 +157,7 @@ public static class PhysUtil {
         for (int i = 0; i < raycastResults.Count; i++) {
             RaycastHit2D curHit = raycastResults[i];
             if (curHit.distance < maxDistance) {
-                curHit = raycastResults[i];
                 if (curHit.rigidbody != selfRigidbody) {
-                    curHit = raycastResults[i];
                     maxDistance = curHit.distance;
                     smallestIndex = i;
                 }
@@ -188,9 +186,7 @@ public static class PhysUtil {
         for (int i = 0; i < raycastResults.Count; i++) {
             RaycastHit2D curHit = raycastResults[i];
             if (curHit.distance < maxDistance) {
-                curHit = raycastResults[i];
                 if (curHit.transform.root.gameObject != selfObjectRoot) {
-                    curHit = raycastResults[i];
                     maxDistance = curHit.distance;
                     smallestIndex = i;
                 }

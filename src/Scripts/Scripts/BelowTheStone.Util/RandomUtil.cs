@@ -27,7 +27,7 @@ public static class Rand {
     }
 
     public static float NextFloat() {
-        return (float)((double)Next() / (double)uint.MaxValue);
+        return (float)((double)Next() / uint.MaxValue);
     }
 
     public static int Range(int min, int maxEx) {
