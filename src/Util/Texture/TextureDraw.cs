@@ -6,19 +6,19 @@ public static class TextureDraw
 	public static void DrawLine(this Texture2D tex, Vector2Int start, Vector2Int end, Color color)
 	{
 		Vector2Int p = start;
-		Vector2Int d = Vector2Int.one;
+		Vector2Int step = Vector2Int.one;
 		Vector2Int delta = end - start;
 		if (delta.x < 0)
 		{
 			delta.x = -delta.x;
-			d.x = -d.x;
+			step.x = -step.x;
 		}
 		if (delta.y < 0)
 		{
 			delta.y = -delta.y;
-			d.y = -d.y;
+			step.y = -step.y;
 		}
-		int g = delta.x >= delta.y ? delta.y - (delta.x >> 1) : delta.x - (delta.y >> 1);
+		int error = delta.x >= delta.y ? delta.y - (delta.x >> 1) : delta.x - (delta.y >> 1);
 		float dist = (end - start).magnitude;
 		bool first = true;
 		Color.RGBToHSV(color, out float h, out float s, out float v);
@@ -35,23 +35,23 @@ public static class TextureDraw
 			tex.SetPixel(p.x, p.y, col);
 			if (delta.x >= delta.y)
 			{
-				p.x += d.x;
-				if (g > 0)
+				p.x += step.x;
+				if (error > 0)
 				{
-					p.y += d.y;
-					g -= delta.x;
+					p.y += step.y;
+					error -= delta.x;
 				}
-				g += delta.y;
+				error += delta.y;
 			}
 			else
 			{
-				p.y += d.y;
-				if (g > 0)
+				p.y += step.y;
+				if (error > 0)
 				{
-					p.x += d.x;
-					g -= delta.y;
+					p.x += step.x;
+					error -= delta.y;
 				}
-				g += delta.x;
+				error += delta.x;
 			}
 			i++;
 			if (i >= dist)
@@ -69,9 +69,9 @@ public static class TextureDraw
 
 	public static void DrawLine2(this Texture2D tex, Vector2Int start, Vector2Int end, Color color)
 	{
-		int2 d = math.int2(math.abs(end.x - start.x), -math.abs(end.y - start.y));
-		int2 s = math.int2(start.x < end.x ? 1 : -1, start.y < end.y ? 1 : -1);
-		int e = d.x + d.y;
+		int2 delta = math.int2(math.abs(end.x - start.x), -math.abs(end.y - start.y));
+		int2 shift = math.int2(start.x < end.x ? 1 : -1, start.y < end.y ? 1 : -1);
+		int error = delta.x + delta.y;
 		while (true)
 		{
 			tex.SetPixel(start.x, start.y, color);
@@ -79,37 +79,37 @@ public static class TextureDraw
 			{
 				return;
 			}
-			int e2 = 2 * e;
-			if (e2 >= d.y)
+			int e2 = 2 * error;
+			if (e2 >= delta.y)
 			{
 				if (start.x == end.x)
 				{
 					return;
 				}
-				e += d.y;
-				start.x += s.x;
+				error += delta.y;
+				start.x += shift.x;
 			}
-			if (e2 <= d.x)
+			if (e2 <= delta.x)
 			{
 				if (start.y == end.y)
 				{
 					return;
 				}
-				e += d.x;
-				start.y += s.y;
+				error += delta.x;
+				start.y += shift.y;
 			}
 		}
 	}
 
 	public static void DrawRect(this Texture2D tex, RectInt rect, Color color)
 	{
-		Vector2Int tr = rect.position + new Vector2Int(rect.size.x - 1, 0);
-		Vector2Int bl = rect.position + new Vector2Int(0, rect.size.y - 1);
-		Vector2Int max = rect.max - Vector2Int.one;
-		tex.DrawLine2(rect.position, tr, color);
-		tex.DrawLine2(rect.position, bl, color);
-		tex.DrawLine2(bl, max, color);
-		tex.DrawLine2(tr, max, color);
+		Vector2Int bottomRight = rect.position + new Vector2Int(rect.size.x - 1, 0);
+		Vector2Int topLeft = rect.position + new Vector2Int(0, rect.size.y - 1);
+		Vector2Int upperRight = rect.max - Vector2Int.one;
+		tex.DrawLine2(rect.position, bottomRight, color);
+		tex.DrawLine2(rect.position, topLeft, color);
+		tex.DrawLine2(topLeft, upperRight, color);
+		tex.DrawLine2(bottomRight, upperRight, color);
 	}
 
 	public static void FillColor(this Texture2D tex, Color color)

@@ -6,15 +6,14 @@ using BelowTheStone;
 
 using UnityEngine;
 
-using I2 = Unity.Mathematics.int2;
-using I2m = Unity.Mathematics.math;
+using Unity.Mathematics;
 
 public static class DrawUtil {
 
     public static IEnumerable<Vector2Int> DrawLine(Vector2Int start, Vector2Int end) {
         // delta of exact value and rounded value of the dependent variable
-        I2 delta = I2m.int2(I2m.abs(end.x - start.x), -I2m.abs(end.y - start.y));
-        I2 shift = I2m.int2(start.x < end.x ? 1 : -1, start.y < end.y ? 1 : -1);
+        int2 delta = math.int2(math.abs(end.x - start.x), -math.abs(end.y - start.y));
+        int2 shift = math.int2(start.x < end.x ? 1 : -1, start.y < end.y ? 1 : -1);
         int error = delta.x + delta.y;
 
         while (true) {
